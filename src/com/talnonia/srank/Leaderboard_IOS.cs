@@ -4,6 +4,7 @@ using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
 using com.talnonia.srank.api;
 using com.talnonia.srank.vo;
+using Range = UnityEngine.SocialPlatforms.Range;
 namespace com.talnonia.srank
 {
     /// <summary>

@@ -38,7 +38,7 @@ namespace com.talnonia.srank
 				if(_leaderboards.ContainsKey(rank_id))
 					return _leaderboards[rank_id] as Leaderboard_Android;
 				_leaderboards.Add(rank_id,new Leaderboard_Android(rank_id,
-				                                    "http://rank.example:80/?/",_device_id,
+				                                    SystemConst.ScoreRankServerPath,_device_id,
 				                                    root)
 				                  );
 				return _leaderboards[rank_id] as Leaderboard_Android;

@@ -7,9 +7,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
-using MiniJSON;
 
-using strange.extensions.signal.impl;
 
 using com.talnonia.srank.api;
 using com.talnonia.srank;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using strange.extensions.signal.impl;
 
 using talteren.main.service.proxy;
 using talteren.main.service.sdks;
@@ -17,8 +16,8 @@ namespace talteren.main.service {
        
 
         /// <summary>
-        /// On iPhone all three native bridges are created here. On Android and in the editor they
-        /// stay null, so callers must check.
+        /// On iPhone all three native bridges are created here, on Android the share and ad
+        /// bridges (nApi stays null). In the editor they stay null, so callers must check.
         /// </summary>
         public NativeCodeProxy() {
 			
@@ -30,7 +29,8 @@ namespace talteren.main.service {
 				nApi = new Ios_NativeApi();
 				
 			}else if (Application.platform == RuntimePlatform.Android) {
-			
+				wx = new AndroidWeixin();
+				ym = new YoumiAndroid();
 			}
         }
 

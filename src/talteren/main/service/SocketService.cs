@@ -3,7 +3,6 @@ using System.Net;
 using System;
 using System.Text;
 using System.Net.Sockets;
-using strange.extensions.signal.impl;
 using strange.extensions.context.api;
 using MsgPack;
 using MsgPack.Serialization;

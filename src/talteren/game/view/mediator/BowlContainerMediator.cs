@@ -25,7 +25,7 @@ namespace talteren.game.view.mediator
 		{
             view.init();
             // Bowl events come through the view's own dispatcher, not the context's.
-            this.view.dispatcher.AddListener(BowlContainerView.BOWL_KILLED_EVENTNAME, OnBowlKilledEvent);
+            this.view.dispatcher.AddListener(BowlContainerView.BOWL_KILL_EVENT, OnBowlKilledEvent);
             gModel.dispatcher.AddListener(XGameModel.GAME_OVER, onGameOver);
 
         }

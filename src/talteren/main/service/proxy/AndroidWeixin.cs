@@ -29,12 +29,12 @@ namespace talteren.main.service.proxy
         /// A text message reuses weixin_sendAppMessage with a fixed title, and null for the url and
         /// the last argument.
         /// </summary>
-        public void sendTextMessage(string content_txt, WxShareSceneEnum sceneType = WxShareSceneEnum.SESSION)
+        public void sendTextMessage(string content_txt, WxShareSceneEnum sceneType = WxShareSceneEnum.WXSceneSession)
         {
             _jo.Call("weixin_sendAppMessage", "《削面大师》", content_txt, (int)sceneType, null, null);
         }
 
-        public void sendAppMessage(string title, string context, string url, WxShareSceneEnum sceneType = WxShareSceneEnum.SESSION)
+        public void sendAppMessage(string title, string context, string url, WxShareSceneEnum sceneType = WxShareSceneEnum.WXSceneSession)
         {
 
             // Nothing is sent if the activity could not be fetched.

@@ -35,11 +35,11 @@ namespace talteren.main.service.proxy
 			return isWXInstalled();
 		}
 
-        public void sendTextMessage(string content_txt, WxShareSceneEnum sceneType = WxShareSceneEnum.SESSION) {
+        public void sendTextMessage(string content_txt, WxShareSceneEnum sceneType = WxShareSceneEnum.WXSceneSession) {
             sendTextWXMessage(content_txt, (int)sceneType);
 		}
 
-        public void sendAppMessage(string title, string context, string url, WxShareSceneEnum sceneType = WxShareSceneEnum.SESSION) {
+        public void sendAppMessage(string title, string context, string url, WxShareSceneEnum sceneType = WxShareSceneEnum.WXSceneSession) {
             sendAppWxMessage(title, context, url, (int)sceneType);
 		}
 

@@ -6,7 +6,6 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using talteren.main.events;
 using talteren.main.service;
 using strange.extensions.mediation.api;
-using talteren.game.service;
 using talteren.game.model;
 
 namespace talteren.welcome.view.mediator
