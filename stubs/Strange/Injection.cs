@@ -28,7 +28,6 @@ namespace strange.extensions.injector.impl
 {
 	public class InjectionBinding
 	{
-		internal InjectionBinder owner;
 		internal bool singleton, cross;
 		internal object instance;
 
@@ -51,7 +50,6 @@ namespace strange.extensions.injector.impl
 		public InjectionBinding Bind(Type type)
 		{
 			InjectionBinding b = new InjectionBinding();
-			b.owner = this;
 			bindings[type] = b;
 			return b;
 		}
@@ -77,11 +75,12 @@ namespace strange.extensions.injector.impl
 			if (type == typeof(IEventDispatcher)) return new EventDispatcher();
 			InjectionBinding b = find(type);
 			if (b == null) throw new Exception("Strange: no binding for " + type);
-			if (!b.singleton) return b.owner.Create(type);
+			if (!b.singleton) return Create(type);
 			if ((object)b.instance == null) {
-				// Stored before injection, so a cycle gets this same instance.
+				// Stored before injection, so a cycle gets this same instance; the context that
+				// asks first injects it (its CONTEXT_VIEW, its dispatcher).
 				b.instance = New(type);
-				b.owner.Inject(b.instance);
+				Inject(b.instance);
 			}
 			return b.instance;
 		}
