@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using strange.extensions.context.impl;
@@ -22,16 +21,6 @@ public class JobTests
     static string Timer()
     {
         return GameObject.Find("UI_Root").transform.Find("time_txt").GetComponent<Text>().text;
-    }
-
-    // Adds players to the rank server's board, the way another device would.
-    public static void Report(RankServer.Server s, string uid, int score, string name)
-    {
-        using (HttpClient c = new HttpClient(new HttpClientHandler { UseProxy = false }))
-        {
-            c.PostAsync("http://127.0.0.1:" + s.Port + "/?/score/report/null/null/null", new FormUrlEncodedContent(new Dictionary<string, string> {
-                { "rid", GameConst.GAME_CENTER_LEADER_BOARD_ID }, { "uid", uid }, { "score", score.ToString() }, { "name", name } })).Wait();
-        }
     }
 
     [Fact]
@@ -236,12 +225,10 @@ public class JobTests
     [Fact]
     public void TheAndroidRankPanelShowsTheServersBoardAndSurvivesNoServer()
     {
-        RankServer.Server s = RankServer.Server.Start(0);
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s.Port);
-        try
+        using (RankOnProxy s = new RankOnProxy())
         {
-            Report(s, "alice", 300, "Alice");
-            Report(s, "bob", 2, "Bob");
+            s.Report("alice", 300, "Alice");
+            s.Report("bob", 2, "Bob");
             using (Play p = new Play())
             {
                 // A best kept from an earlier run is reported again after sign-in.
@@ -253,7 +240,7 @@ public class JobTests
                 Assert.Contains("rank_item1\n              rank_txt \"2\"\n              name_txt \"" + XDevice.device_name + "\"\n              score_txt \"7\"", screen);
                 Assert.Contains("rank_item2\n              rank_txt \"3\"\n              name_txt \"Bob\"\n              score_txt \"2\"", screen);
             }
-            s.Stop();
+            s.server.Stop();
             using (Play p = new Play())
             {
                 p.Do("click paihang", "wait 1");
@@ -261,11 +248,6 @@ public class JobTests
                 p.Do("click mask", "click play", "wait 3");
                 Assert.True(Play.Shown("X_Root"));
             }
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("http_proxy", null);
-            s.Stop();
         }
     }
 

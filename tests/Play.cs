@@ -1,7 +1,9 @@
 // Test helper: a game session started the way the example starts it, on simulated time.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net.Http;
 using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.UI;
@@ -112,5 +114,32 @@ public sealed class Play : IDisposable
             File.Delete(psi.Environment["PLAYERPREFS"]);
             return text;
         }
+    }
+}
+
+// The rank server on a free loopback port, reached through the http_proxy setting as in the README.
+public sealed class RankOnProxy : IDisposable
+{
+    public readonly RankServer.Server server = RankServer.Server.Start(0);
+
+    public RankOnProxy()
+    {
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+    }
+
+    // Adds a player to the board, the way another device would.
+    public void Report(string uid, int score, string name)
+    {
+        using (HttpClient c = new HttpClient(new HttpClientHandler { UseProxy = false }))
+        {
+            c.PostAsync("http://127.0.0.1:" + server.Port + "/?/score/report/null/null/null", new FormUrlEncodedContent(new Dictionary<string, string> {
+                { "rid", GameConst.GAME_CENTER_LEADER_BOARD_ID }, { "uid", uid }, { "score", score.ToString() }, { "name", name } })).Wait();
+        }
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("http_proxy", null);
+        server.Stop();
     }
 }

@@ -180,38 +180,29 @@ public class RuleTests
     [Fact]
     public void TheRankListKeepsOneRowAPlayerInRankOrder()
     {
-        RankServer.Server s = RankServer.Server.Start(0);
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s.Port);
-        try
+        using (RankOnProxy s = new RankOnProxy())
         {
-            JobTests.Report(s, "alice", 300, "Alice");
-            JobTests.Report(s, "bob", 2, "Bob");
+            s.Report("alice", 300, "Alice");
+            s.Report("bob", 2, "Bob");
             using (Play p = new Play())
             {
                 ScoreRankModel m = Play.Get<ScoreRankModel>();
                 int updates = 0;
                 m.dispatcher.AddListener(ScoreRankModel.REMOTE_RANK_INFO_UPDATE_EVENT, e => updates++);
                 p.Do("wait 0.5");
-                JobTests.Report(s, "bob", 500, "Bobby");
+                s.Report("bob", 500, "Bobby");
                 m.getRankList();
                 p.Do("wait 0.5");
                 Assert.Equal(2, updates);
                 Assert.Equal(new[] { "bob 1 500 Bob", "alice 2 300 Alice" }, m.rankList.Select(u => u.id + " " + u.rank + " " + u.score + " " + u.name));
             }
         }
-        finally
-        {
-            Environment.SetEnvironmentVariable("http_proxy", null);
-            s.Stop();
-        }
     }
 
     [Fact]
     public void TheAndroidLeaderboardAnswersNothingForFailuresAndRefusals()
     {
-        RankServer.Server s = RankServer.Server.Start(0);
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s.Port);
-        try
+        using (RankOnProxy s = new RankOnProxy())
         {
             using (Play p = new Play())
             {
@@ -220,18 +211,13 @@ public class RuleTests
                 lb.getScores(true, null, r => got.Add("self " + (r == null ? "null" : r.Length.ToString())));
                 lb.authenticate(ok => got.Add("signed in " + ok + " " + lb.localUser.id));
                 p.Do("wait 0.2");
-                s.Stop();
+                s.server.Stop();
                 lb.authenticate(ok => got.Add("signed in " + ok));
                 lb.getScores(false, new[] { 0, 10 }, r => got.Add("scores " + (r == null ? "null" : "")));
                 lb.getUsers(new[] { "a" }, r => got.Add("users " + (r == null ? "null" : "")));
                 p.Do("wait 0.2");
                 Assert.Equal(new[] { "self null", "signed in True nobody", "signed in False", "scores null", "users null" }, got);
             }
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("http_proxy", null);
-            s.Stop();
         }
     }
 
