@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.injector.impl;
 
 namespace strange.extensions.command.api
 {
@@ -79,18 +78,17 @@ namespace strange.extensions.command.impl
 			return b;
 		}
 
-		// A new command per event: made, given the event, injected, executed.
+		// A new command per event: made and injected, given the event, executed.
 		internal void run(IEvent evt)
 		{
 			foreach (CommandBinding b in bindings.ToArray()) {
 				if (!Equals(b.key, evt.type) || !bindings.Contains(b)) continue;
 				if (b.once) bindings.Remove(b);
 				foreach (Type t in b.commands) {
-					Command c = (Command)InjectionBinder.New(t);
+					Command c = (Command)context.injectionBinder.Create(t);
 					c.binder = this;
 					EventCommand ec = c as EventCommand;
 					if (ec != null) ec.evt = evt;
-					context.injectionBinder.Inject(c);
 					c.Execute();
 				}
 			}
