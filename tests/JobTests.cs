@@ -5,6 +5,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using com.talnonia.srank;
+using com.talnonia.srank.api;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using talteren.game.model;
@@ -239,6 +241,11 @@ public class JobTests
                 Assert.Contains("rank_item\n              rank_txt \"1\"\n              name_txt \"Alice\"\n              score_txt \"300\"", screen);
                 Assert.Contains("rank_item1\n              rank_txt \"2\"\n              name_txt \"" + XDevice.device_name + "\"\n              score_txt \"7\"", screen);
                 Assert.Contains("rank_item2\n              rank_txt \"3\"\n              name_txt \"Bob\"\n              score_txt \"2\"", screen);
+                // The board keeps the scores it loaded.
+                IXLeaderboard lb = new ScoreRank_Android().leaderboard(GameConst.GAME_CENTER_LEADER_BOARD_ID);
+                lb.getScores(false, new[] { 0, 100 });
+                p.Do("wait 0.2");
+                Assert.Equal(new[] { "alice", XDevice.device_id, "bob" }, lb.scores.Select(x => x.userID));
             }
             s.server.Stop();
             using (Play p = new Play())
@@ -260,6 +267,10 @@ public class JobTests
             p.Do("click paihang", "wait 1");
             Assert.False(Play.Shown("s_loading"));
             Assert.Contains("rank_txt \"1\"\n              name_txt \"" + SystemInfo.deviceName + "\"\n              score_txt \"9\"", Play.Screen());
+            IXLeaderboard lb = new ScoreRank_IOS().leaderboard(GameConst.GAME_CENTER_LEADER_BOARD_ID);
+            lb.getScores(false, new[] { 0, 100 });
+            p.Do("wait 0.1");
+            Assert.Equal(9, lb.scores.Single().score);
         }
         Assert.Contains("[ios] _alert(网络错误, 获取排行榜相关信息失败！请检查网络。, ok)", Play.Run("ios", "wait 3;click paihang;wait 1", "GAMECENTER=off"));
     }
@@ -303,25 +314,21 @@ public class JobTests
         }
     }
 
-    // The connection stays open while the tests run: SocketService's receive loop has no end when the
-    // server hangs up.
-    static TcpListener _server;
-    static TcpClient _client;
-
     [Fact]
     public void TheSocketSendsFramedMessagePackAndDispatchesWhatComesBack()
     {
         using (Play p = new Play())
         {
-            _server = new TcpListener(IPAddress.Loopback, 0);
-            _server.Start();
-            byte[] back = null;
-            ManualResetEventSlim got = new ManualResetEventSlim();
-            ((Context)XMain.self.context).dispatcher.AddListener(AppEvent.SERVER_MSGPACK_RECIVE, e => { back = (byte[])e.data; got.Set(); });
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            int port = ((IPEndPoint)server.LocalEndpoint).Port;
+            List<byte[]> back = new List<byte[]>();
+            CountdownEvent got = new CountdownEvent(2);
+            ((Context)XMain.self.context).dispatcher.AddListener(AppEvent.SERVER_MSGPACK_RECIVE, e => { back.Add((byte[])e.data); got.Signal(); });
             SocketService socket = Play.Get<SocketService>();
-            socket.initSocket(IPAddress.Loopback.ToString(), ((IPEndPoint)_server.LocalEndpoint).Port);
-            _client = _server.AcceptTcpClient();
-            NetworkStream ns = _client.GetStream();
+            socket.initSocket(IPAddress.Loopback.ToString(), port);
+            TcpClient client = server.AcceptTcpClient();
+            NetworkStream ns = client.GetStream();
             socket.SendMessage("Hello", 5);
             byte[] frame = new byte[12];
             int n = 0;
@@ -330,9 +337,28 @@ public class JobTests
                 n += ns.Read(frame, n, frame.Length - n);
             }
             Assert.Equal(new byte[] { 0, 0, 0, 8, 0x92, 0xa5, (byte)'h', (byte)'e', (byte)'l', (byte)'l', (byte)'o', 5 }, frame);
-            ns.Write(new byte[] { 0, 0, 0, 2, 0x91, 0x01 });
+            // The length and the body each come in two parts, then a body of 64 KiB and more.
+            foreach (byte[] part in new[] { new byte[] { 0, 0 }, new byte[] { 0, 2, 0x91 }, new byte[] { 0x01 } })
+            {
+                ns.Write(part);
+                Thread.Sleep(50);
+            }
+            byte[] big = Enumerable.Range(0, 70000).Select(i => (byte)i).ToArray();
+            ns.Write(new byte[] { 0, 1, 0x11, 0x70 }.Concat(big).ToArray());
             Assert.True(got.Wait(5000));
-            Assert.Equal(new byte[] { 0x91, 0x01 }, back);
+            Assert.Equal(new byte[] { 0x91, 0x01 }, back[0]);
+            Assert.Equal(big, back[1]);
+            // The server hanging up ends the receive loop; after Closed nothing is sent.
+            client.Close();
+            Thread.Sleep(200);
+            Assert.Equal(3, p.Count("ReceiveSorket"));
+            socket.Closed();
+            socket.SendMessage("Bye");
+            // A refused connect starts no receive loop.
+            server.Stop();
+            new SocketService().initSocket(IPAddress.Loopback.ToString(), port);
+            Thread.Sleep(200);
+            Assert.Equal(3, p.Count("ReceiveSorket"));
         }
     }
 

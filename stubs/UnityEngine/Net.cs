@@ -17,8 +17,9 @@ namespace UnityEngine
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
     }
 
-    // The request runs at once in the constructor (isDone is true when it returns).
-    public class WWW : YieldInstruction
+    // The request runs at once in the constructor (isDone is true when it returns), so Dispose has
+    // nothing left open to release.
+    public class WWW : YieldInstruction, IDisposable
     {
         public string text = "", error;
         public bool isDone;
@@ -54,6 +55,8 @@ namespace UnityEngine
             }
             isDone = true;
         }
+
+        public void Dispose() { }
     }
 
     public static class Social

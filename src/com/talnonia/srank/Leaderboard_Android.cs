@@ -203,7 +203,7 @@ namespace com.talnonia.srank{
 										if(tl > 0)this._localUserScore = tmp_scores[0] as XScore;
 									}
 								}
-								XScores[] _scores = (tmp_scores.ToArray(typeof(XScores)) as XScores[]);
+								_scores = (tmp_scores.ToArray(typeof(XScores)) as XScores[]);
 								if(callback != null){
 									callback.Invoke(_scores);
 								}
@@ -251,6 +251,7 @@ namespace com.talnonia.srank{
 			if(callback != null){
 				callback.Invoke(www.text);
 			}
+			www.Dispose();
 		}
 	}
 

@@ -113,7 +113,8 @@ namespace com.talnonia.srank
         }
 
         /// <summary>
-        /// onlySelf loads two entries starting at rank 1. range is a zero-based {start, count} pair
+        /// onlySelf loads two entries starting at rank 1 and passes on only the local user's own
+        /// entry, if the platform returned one. range is a zero-based {start, count} pair
         /// and the platform range starts at 1, so {0,100} loads ranks 1 to 100. If range is null or
         /// not two items long, the previous range is kept.
         /// </summary>
@@ -138,9 +139,13 @@ namespace com.talnonia.srank
                         local_score.userID = leaderboard.localUserScore.userID;
                         _localUserScore = local_score;
                     }
-                    IXScore[] socers = new IXScore[leaderboard.scores.Length];
+                    IScore[] loaded = leaderboard.scores;
+                    if(onlySelf){
+                        loaded = leaderboard.localUserScore!=null ? new IScore[]{leaderboard.localUserScore} : new IScore[0];
+                    }
+                    IXScore[] socers = new IXScore[loaded.Length];
                     int i = 0;
-                    foreach(IScore s in leaderboard.scores){
+                    foreach(IScore s in loaded){
                         XScore_IOS data = new XScore_IOS();
                         data.rank = s.rank;
                         data.score = s.value;
@@ -148,6 +153,7 @@ namespace com.talnonia.srank
                         socers[i] = data;
                         i++;
                     }
+                    _scores = socers;
                     if(callback!=null)
                         callback(socers);
                 }else{

@@ -39,7 +39,7 @@ namespace talteren.game.model
             int[,] temp = new int[,] { { 3, 5, 10, 15 }, { 2, 5, 10, 0 }, { 1, 5, 0, 0 } };
 
             //心情、警报动画速度配置   心情值下限、心情值上限、警报速度
-            _warning_anim_cfg = new int[,] { { 35, 30, 1 }, { 30, 20, 1 }, { 15, 10, 2 }, { 10, 0, 2 } };
+            _warning_anim_cfg = new int[,] { { 35, 30, 1 }, { 30, 20, 1 }, { 20, 10, 2 }, { 10, 0, 2 } };
 
             for (int i = temp.GetLowerBound(0); i <= temp.GetUpperBound(0); i++)
             {

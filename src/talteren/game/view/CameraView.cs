@@ -35,6 +35,10 @@ namespace talteren.game.view
                     //原来的比例是16:9，
                     self.orthographicSize = (16.0f / 9.0f) / (_sw / _sh) * normal_size;
                 }
+                else
+                {
+                    self.orthographicSize = normal_size;
+                }
             }
         }
         private void Resize()

@@ -139,9 +139,8 @@ namespace talteren.game.view
             }
 
 
-            // The height uses 47 per row, though rows are spaced 50 apart. With zero entries the
-            // height is 0.
-            item_container.GetComponent<RectTransform>().sizeDelta = new Vector2(0,47 * _c);
+            // The height is 50 per row, the row spacing. With zero entries the height is 0.
+            item_container.GetComponent<RectTransform>().sizeDelta = new Vector2(0,50 * _c);
         }
 
     }

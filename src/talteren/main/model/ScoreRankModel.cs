@@ -119,6 +119,8 @@ namespace talteren.main.model
 				if(scores!=null){
 					if(_gameCenter_rank_scores==null)
 						_gameCenter_rank_scores = new Dictionary<string,IXScore>();
+					// Only the players of this load stay on the list.
+					_gameCenter_rank_scores.Clear();
 					if(_gameCenter_rank_userInfos == null)
 						_gameCenter_rank_userInfos = new Dictionary<string,IXUserProfile>();
 					//加载用户信息

@@ -19,6 +19,9 @@ namespace talteren.main.service
 	{
 		
 		private Socket _socket;
+
+		// Bytes read so far into the length or body buffer that is being filled.
+		private int _received;
 		
 		public SocketService ()
 		{
@@ -46,9 +49,16 @@ namespace talteren.main.service
 			
 		}        
 		/// <summary>
-		/// Starts the receive loop once the connect attempt completes.
+		/// Starts the receive loop once the connect succeeds; a failed or closed connect ends here.
 		/// </summary>
 		private void connectCallback(IAsyncResult asyncConnect){   
+			try {
+				// The socket travels as the state object, since Closed may have nulled _socket.
+				((Socket)asyncConnect.AsyncState).EndConnect(asyncConnect);
+			} catch (Exception e){
+				Debug.Log("Failed to clientSocket server." + e);
+				return;
+			}
 			Debug.Log ("socket connectSuccess");
 			ReceiveSorket ();
 		} 
@@ -94,14 +104,17 @@ namespace talteren.main.service
 		private void OnReceiveFrameLengthComplete(IAsyncResult ar){  
 			// 获得消息长度的缓冲区  
 			byte[] frameLengthBytes = ar.AsyncState as byte[];  
-			// The length arrives big-endian and is reversed on little-endian CPUs; ToUInt16 then
-			// takes the low 16 bits. Example: 00 00 01 2C reversed is 2C 01 00 00, giving 300.
+			if (!bufferFilled(ar, frameLengthBytes, new AsyncCallback(OnReceiveFrameLengthComplete))) {
+				return;
+			}
+			// The length arrives big-endian and is reversed on little-endian CPUs, then read as all
+			// 4 bytes. Example: 00 00 01 2C reversed is 2C 01 00 00, giving 300.
 			if(BitConverter.IsLittleEndian){  
 				// 收到的网络字节序(BitEndian)转为小端字节序  
 				Array.Reverse(frameLengthBytes);  
 			}  
 			// 解析当前数据包的实际长度  
-			ushort frameLength =BitConverter.ToUInt16 (frameLengthBytes,0);  
+			int frameLength =BitConverter.ToInt32 (frameLengthBytes,0);  
 			byte[] readBuffer = new byte[frameLength];  
 			Debug.Log(">>>>"+frameLength);
 			_socket.BeginReceive(readBuffer, 0, frameLength, SocketFlags.None, new AsyncCallback(OnReceiveDataComplete), readBuffer);  
@@ -114,8 +127,10 @@ namespace talteren.main.service
 		private void OnReceiveDataComplete(IAsyncResult ar){  
 			// Each body is handed on before the next length read starts, so messages are handled
 			// in arrival order.
-			_socket.EndReceive (ar);
 			byte[] contentBytes = ar.AsyncState as byte[]; 
+			if (!bufferFilled(ar, contentBytes, new AsyncCallback(OnReceiveDataComplete))) {
+				return;
+			}
 			if (contentBytes.Length > 0) {
 			
 				SplitPackage(contentBytes,0);
@@ -125,12 +140,38 @@ namespace talteren.main.service
 			ReceiveSorket();
 		} 
 		/// <summary>
+		/// Ends a receive into buffer and, while it is not full, receives the rest into it. True once
+		/// it is full. A closed connection (no bytes read) or a failed receive ends the loop.
+		/// </summary>
+		private bool bufferFilled(IAsyncResult ar, byte[] buffer, AsyncCallback callback){
+			try {
+				int read = _socket.EndReceive (ar);
+				if (read == 0 && buffer.Length > 0) {
+					_socket.Close();
+					return false;
+				}
+				_received += read;
+				if (_received < buffer.Length) {
+					_socket.BeginReceive(buffer, _received, buffer.Length - _received, SocketFlags.None, callback, buffer);
+					return false;
+				}
+			} catch (Exception e){
+				Debug.Log("Failed to clientSocket error." + e);
+				return false;
+			}
+			_received = 0;
+			return true;
+		}
+		/// <summary>
 		/// 发送
 		/// </summary>
 		/// <param name="str">String.</param>
 		public void SendMessageStr(string str){
 			// Sends raw UTF-8 with no length prefix, unlike SendMessage.
 			byte[] bytes = Encoding.UTF8.GetBytes (str);  
+			if (_socket == null) {
+				return;
+			}
 			if (!_socket.Connected) {  
 				_socket.Close();  
 				return;  
@@ -167,9 +208,12 @@ namespace talteren.main.service
 
 		/// <summary>
 		/// The payload is a two-item MessagePack array: [cmd in lower case, obj]. If not connected,
-		/// the socket is closed and nothing is sent.
+		/// the socket is closed and nothing is sent; after Closed nothing is sent either.
 		/// </summary>
 		public void SendMessage(string cmd, object obj=null){  
+			if (_socket == null) {
+				return;
+			}
 			if (!_socket.Connected) {  
 				_socket.Close();  
 				return;  
@@ -193,8 +237,10 @@ namespace talteren.main.service
 		/// again.
 		/// </summary>
 		public void Closed() {  
-			if (_socket != null && _socket.Connected) {  
-				_socket.Shutdown(SocketShutdown.Both);  
+			if (_socket != null) {  
+				if (_socket.Connected) {
+					_socket.Shutdown(SocketShutdown.Both);  
+				}
 				_socket.Close();  
 			}  
 			_socket = null;

@@ -43,6 +43,14 @@ namespace talteren.game.view.mediator
             }
 
         }
+        public override void OnRemove()
+        {
+            // Unhooks from the model and the context, which outlive this view.
+            gModel.dispatcher.RemoveListener(XGameModel.GAME_OVER, onGameOver);
+            dispatcher.RemoveListener(GameEvent.NOODLE_WASTE, onNoodleWaste);
+            dispatcher.RemoveListener(GameEvent.BOWL_EMPTY, onNoodleWaste);
+            dispatcher.RemoveListener(GameEvent.COOK_START_WORK, onCookStart);
+        }
         private void onCookStart(IEvent evt)
         {
             view.StartWork();

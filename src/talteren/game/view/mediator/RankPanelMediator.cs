@@ -72,11 +72,12 @@ namespace talteren.game.view.mediator
 
         private void onDataUpdate(strange.extensions.dispatcher.eventdispatcher.api.IEvent evt)
         {
-            // Data only fills the list while the spinner is still showing. An update that arrives
-            // after an error or a second update is ignored.
-            if (s_loading && s_loading.activeSelf)
+            // Data only fills the list while the spinner is still showing, so an update that arrives
+            // after an error or a second update is ignored. Without a spinner every update fills it.
+            if (!s_loading || s_loading.activeSelf)
             {
-                s_loading.SetActive(false);
+                if (s_loading)
+                    s_loading.SetActive(false);
                 view.setListData(srModel.rankList);
             }
         }
