@@ -22,38 +22,38 @@ public class GameMathLib {
 	/// or more shares one table.
 	/// </summary>
 	public static int randomBowlType(float _k){
-		int _l = Random.Range(0,100);
-		int _k2 = Mathf.FloorToInt(_k);
-		if(_k2 == 1){
+		int _roll = Random.Range(0,100);
+		int _level = Mathf.FloorToInt(_k);
+		if(_level == 1){
 			return 0;
-		}else if(_k2 == 2){
-			if(_l < 40){
+		}else if(_level == 2){
+			if(_roll < 40){
 				return 1;
-			}else if(_l >= 40 && _l <= 100){
+			}else if(_roll >= 40 && _roll <= 100){
 				return 0;
 			}
-		}else if(_k2 == 3){
-			if(_l < 30){
+		}else if(_level == 3){
+			if(_roll < 30){
 				return 2;
-			}else if(_l >= 30 && _l < 80){
+			}else if(_roll >= 30 && _roll < 80){
 				return 1;
-			}else if(_l >= 80){
+			}else if(_roll >= 80){
 				return 0;
 			}
-		}else if(_k2 == 4){
-			if(_l < 40){
+		}else if(_level == 4){
+			if(_roll < 40){
 				return 2;
-			}else if(_l >= 40 && _l < 80){
+			}else if(_roll >= 40 && _roll < 80){
 				return 1;
-			}else if(_l >= 80){
+			}else if(_roll >= 80){
 				return 0;
 			}
-		}else if(_k2 >= 5){
-			if(_l < 50){
+		}else if(_level >= 5){
+			if(_roll < 50){
 				return 2;
-			}else if(_l >= 50 && _l < 80){
+			}else if(_roll >= 50 && _roll < 80){
 				return 1;
-			}else if(_l >= 80){
+			}else if(_roll >= 80){
 				return 0;
 			}
 		}

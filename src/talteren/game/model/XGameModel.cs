@@ -19,7 +19,7 @@ namespace talteren.game.model
         private int _droped_noodle_num = 0;
        
 
-        private List<int[]> list;
+        private List<int[]> bowl_history;
         private int _totleScore = 0;
         /// <summary>
         /// Mood starts at 100, is capped at 200 by combos, and the game ends once it reaches 0 or
@@ -36,18 +36,18 @@ namespace talteren.game.model
         {
             _scoreConfig = new Dictionary<int, ScoreConfigVo>();
             //可装载容量    一次 	二次	三次
-            int[,] temp = new int[,] { { 3, 5, 10, 15 }, { 2, 5, 10, 0 }, { 1, 5, 0, 0 } };
+            int[,] score_cfg = new int[,] { { 3, 5, 10, 15 }, { 2, 5, 10, 0 }, { 1, 5, 0, 0 } };
 
-            //心情、警报动画速度配置   心情值下限、心情值上限、警报速度
+            //心情、警报动画速度配置   心情值上限、心情值下限、警报速度
             _warning_anim_cfg = new int[,] { { 35, 30, 1 }, { 30, 20, 1 }, { 20, 10, 2 }, { 10, 0, 2 } };
 
-            for (int i = temp.GetLowerBound(0); i <= temp.GetUpperBound(0); i++)
+            for (int i = score_cfg.GetLowerBound(0); i <= score_cfg.GetUpperBound(0); i++)
             {
                 ScoreConfigVo vo = new ScoreConfigVo();
-                vo.bowl_capacity = (int)temp.GetValue(i, 0);
-                vo.attack_once_score = (int)temp.GetValue(i, 1);
-                vo.attack_twice_score = (int)temp.GetValue(i, 2);
-                vo.attack_three_times_score = (int)temp.GetValue(i, 3);
+                vo.bowl_capacity = (int)score_cfg.GetValue(i, 0);
+                vo.attack_once_score = (int)score_cfg.GetValue(i, 1);
+                vo.attack_twice_score = (int)score_cfg.GetValue(i, 2);
+                vo.attack_three_times_score = (int)score_cfg.GetValue(i, 3);
                 // Add throws on a duplicate capacity, so each row needs a distinct first value.
                 _scoreConfig.Add(vo.bowl_capacity, vo);
             }
@@ -135,9 +135,9 @@ namespace talteren.game.model
             int mood = Mathf.Max(0, _moodScore);
             for (int i = _warning_anim_cfg.GetLowerBound(0); i <= _warning_anim_cfg.GetUpperBound(0); i++)
             {
-                int arg1 = (int)_warning_anim_cfg.GetValue(i, 0);
-                int arg2 = (int)_warning_anim_cfg.GetValue(i, 1);
-                if (mood >= arg2 && mood < arg1)
+                int mood_upper = (int)_warning_anim_cfg.GetValue(i, 0);
+                int mood_lower = (int)_warning_anim_cfg.GetValue(i, 1);
+                if (mood >= mood_lower && mood < mood_upper)
                 {
                     speed = (int)_warning_anim_cfg.GetValue(i, 2);
                     break;
@@ -245,9 +245,9 @@ namespace talteren.game.model
         /// <param name="noodle_num">碗内面条数量</param>
         public void bowlCheck(int bowlType, int noodle_num)
         {
-            if (list == null)
+            if (bowl_history == null)
             {
-                list = new List<int[]>();
+                bowl_history = new List<int[]>();
             }
             if (!_scoreConfig.ContainsKey(bowlType))
             {
@@ -256,7 +256,7 @@ namespace talteren.game.model
             ScoreConfigVo scoreVo = _scoreConfig[bowlType] as ScoreConfigVo;
             
             // Every checked bowl is recorded as type and raw noodle count before clamping.
-            list.Add(new int[] { bowlType, noodle_num });
+            bowl_history.Add(new int[] { bowlType, noodle_num });
 
             //碗里面最多可装面条数量：超出的不要了
             noodle_num = Mathf.Min(scoreVo.bowl_capacity, noodle_num);

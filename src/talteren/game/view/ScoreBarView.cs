@@ -83,23 +83,23 @@ namespace talteren.game.view {
             {
 
                 // Clamped to 0..200, where 100 is the bar centre.
-                int __val = Mathf.Max(0, Mathf.Min(200, value));
+                int mood = Mathf.Max(0, Mathf.Min(200, value));
 
                 // No laugh when the previous mood is 0, so the first rise from empty plays
                 // nothing.
-                if (this._temp_mood > 0 && this._temp_mood < __val)
+                if (this._temp_mood > 0 && this._temp_mood < mood)
                 {
                     this.heartTF.gameObject.GetComponent<Animator>().Play("play");
                     this._laugh_anim.Play("play",0,0);
                 }
-                else if (this._temp_mood > __val)
+                else if (this._temp_mood > mood)
                 {
                     this._cry_anim.Play("play", 0, 0);
                 }
-                this._temp_mood = __val;
+                this._temp_mood = mood;
 
                 // Maps 0..200 onto x -2..+2. For example, 150 gives (50/100)*2 = 1.
-                this.heartTF.DOMoveX(((__val - 100) / 100f) * scoreBar_length, 1f); 
+                this.heartTF.DOMoveX(((mood - 100) / 100f) * scoreBar_length, 1f); 
             }
 
         }
