@@ -79,8 +79,7 @@ namespace talteren.game.model
         public bool isFull(int bowl_type, int noodle_num)
         {
             // Throws KeyNotFoundException for a bowl type not in the score table.
-            bool result = noodle_num >= (_scoreConfig[bowl_type] as ScoreConfigVo).bowl_capacity;
-            return result;
+            return noodle_num >= _scoreConfig[bowl_type].bowl_capacity;
         }
 
         /// <summary>
@@ -195,7 +194,7 @@ namespace talteren.game.model
             {
                 throw new UnityException("没有此类型的碗：" + bowlType);
             }
-            ScoreConfigVo scoreVo = _scoreConfig[bowlType] as ScoreConfigVo;
+            ScoreConfigVo scoreVo = _scoreConfig[bowlType];
             //根据配置和质量
             int addmoney = 0;
             // Counts other than 1 to 3 earn nothing; a zero score entry also earns nothing.
@@ -253,7 +252,7 @@ namespace talteren.game.model
             {
                 throw new UnityException("没有此类型的碗：" + bowlType);
             }
-            ScoreConfigVo scoreVo = _scoreConfig[bowlType] as ScoreConfigVo;
+            ScoreConfigVo scoreVo = _scoreConfig[bowlType];
             
             // Every checked bowl is recorded as type and raw noodle count before clamping.
             bowl_history.Add(new int[] { bowlType, noodle_num });
@@ -285,7 +284,6 @@ namespace talteren.game.model
             else
             {
                 _combo = 0;
-                _totleScore = _totleScore;
                 // An empty bowl breaks the combo and costs 10 mood.
                 _moodScore -= GameConst.EMPTY_BOWL_SUB_MOOD;
                 _totleScore = Mathf.Max(0, _totleScore);

@@ -194,7 +194,7 @@ namespace talteren.game.view
         public void gameOver()
         {
             // Unity's bool conversion skips the call if the button was already destroyed.
-            if (this._pause_btn && (bool)this._pause_btn.gameObject && _pause_btn.gameObject.activeSelf)
+            if (this._pause_btn && this._pause_btn.gameObject && _pause_btn.gameObject.activeSelf)
             {
                 _pause_btn.gameObject.SetActive(false);
             }

@@ -47,7 +47,7 @@ namespace talteren.game.view {
                 // tween without stopping one already running.
                 DOTween.To((float n)=> {
                     _v = (int)n;
-                }, float.Parse(this.score_txt.text), (float)value, .5f)
+                }, float.Parse(this.score_txt.text), value, .5f)
                 .SetEase(Ease.InOutQuart)
                 .OnUpdate(new TweenCallback(()=> {
                     // The text may be destroyed while a tween is still running.

@@ -217,7 +217,7 @@ namespace talteren.main.model
 					if(_gameCenter_rank_userInfos.ContainsKey(kv.Key)){
 						UserInfoVo data = new UserInfoVo();
 						data.id = _gameCenter_rank_userInfos[kv.Key].id;
-						data.name = _gameCenter_rank_userInfos[kv.Key].userName as string;
+						data.name = _gameCenter_rank_userInfos[kv.Key].userName;
 						data.rank = _gameCenter_rank_scores[kv.Key].rank;
 						data.score = _gameCenter_rank_scores[kv.Key].score;
 						Debug.Log("用户名:"+data.name+",ID:"+data.id+",排名:"+data.rank+",分数:"+data.score);

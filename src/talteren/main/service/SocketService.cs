@@ -68,8 +68,7 @@ namespace talteren.main.service
 		/// <param name="bytes">Bytes.</param>
 		private void SplitPackage(byte[] bytes, int index){  
 			// Each received body is dispatched whole as one message. Empty bodies are dropped.
-			int bytesLen = bytes.Length;
-			if (bytesLen > 0) {
+			if (bytes.Length > 0) {
 				dispatcher.Dispatch(AppEvent.SERVER_MSGPACK_RECIVE, bytes);
 			}
 		}  
