@@ -60,7 +60,7 @@ public class YoumiAndroid: IYoumi
 			if(now_day.CompareTo(first_day)<=0)
 				return false;
 			
-			return Time.realtimeSinceStartup<60 || (Time.realtimeSinceStartup - _time) >=60;
+			return Time.realtimeSinceStartup<60 || (Time.realtimeSinceStartup - _time) >=GameConst.AD_SHOW_TIME_INTERVAL;
 		}
 	}
 }

@@ -132,7 +132,7 @@ namespace talteren.game.view
             {
 				// No bowls spawn for 12 seconds after a level-up begins; _tag_time stays 0 until
 				// the first level-up, so spawning is unrestricted before that.
-				if (_tag_time <= 0 || Time.time - _tag_time > 12) {
+				if (_tag_time <= 0 || Time.time - _tag_time > GameConst.TAG_WAIT_TIME_SEC) {
 					t = Time.time;
 					placeBowl ();
 				}
@@ -214,7 +214,7 @@ namespace talteren.game.view
             // Tile count covers 1334 pixels plus 10 extra tiles, so the belt stays covered across
             // the 5-unit wrap. Tiles sit at width/100 units apart, which assumes 100 pixels per
             // unit.
-            int count = Mathf.CeilToInt(1334 / (lvdai_img.rect.width)) + 10;
+            int count = Mathf.CeilToInt(SystemConst.StageWidth / (lvdai_img.rect.width)) + 10;
             for (int i = 0; i <= count; i++)
             {
                 GameObject go = creatLvdaiItem();

@@ -82,7 +82,7 @@ namespace talteren.game.view.mediator
                 dispatcher.Dispatch(GameEvent.NOODLE_WASTE);
 
                 // Three or more waste events in a row trigger the angry boss.
-                if(gModel.noodleContinuousWasteNum >= 3){
+                if(gModel.noodleContinuousWasteNum >= GameConst.BOSS_ANGRY_CONTINUOUS_WASTE_NOODLE_NUM){
                     dispatcher.Dispatch(GameEvent.SHOW_BOSS_ANGRY);
                 }
 

@@ -65,7 +65,7 @@ public class YoumiIos:IYoumi
 			if (now.CompareTo (target) <= 0)
 				return false;
 
-			return Time.realtimeSinceStartup < 60 || Time.realtimeSinceStartup - _time >= 60;
+			return Time.realtimeSinceStartup < 60 || Time.realtimeSinceStartup - _time >= GameConst.AD_SHOW_TIME_INTERVAL;
 		}
 	}
 
