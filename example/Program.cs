@@ -1,4 +1,4 @@
-// The start: plays the Unity engine's part for the game's scripts. It creates the objects of each scene
+// Plays the Unity engine's part for the game's scripts. It creates the objects of each scene
 // that the scripts look up when that scene is loaded, gives Resources.Load the prefabs, runs frames on
 // simulated time and reads typed commands on standard input (see README.md).
 using System;

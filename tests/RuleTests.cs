@@ -1,4 +1,4 @@
-// The rules the jobs rest on: game maths, the game model, scene loading, the rank model and client,
+// The rules the game rests on: game maths, the game model, scene loading, the rank model and client,
 // the ad timers and the ad command.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// One test a job (shared/PLAN.md), through the game as the example starts and drives it.
+// One test for each thing the game does, through the game as the example starts and drives it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests
+public class FeatureTests
 {
     static string Timer()
     {
